@@ -215,8 +215,8 @@ public class EnemyManager : MonoBehaviour {
 	}
 
 	private void SpawnMovingTarget(List<Target> inActiveList, List<Target> activeList){
-		// The int overload of Random.Range excludes the maximum, so this always yields 6.
-		float xVelocity = Random.Range(TARGET_MIN_VELOCITY, TARGET_MAX_VELOCITY);
+		// A speed between the minimum and the maximum.
+		float xVelocity = Random.Range((float)TARGET_MIN_VELOCITY, TARGET_MAX_VELOCITY);
 		SpawnMovingTarget(inActiveList, activeList, xVelocity, GetMovingSpawnPoint());
 	}
 

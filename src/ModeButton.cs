@@ -14,10 +14,9 @@ using System.Collections;
 public class ModeButton : MonoBehaviour
 {
     /// <summary>
-    /// Best score needed in the previous mode to unlock this one, so 100 points, while the label
-    /// text says 50.
+    /// Best score needed in the previous mode to unlock this one, as the label text says.
     /// </summary>
-    public const int UNLOCK_COST = 100;
+    public const int UNLOCK_COST = 50;
     public const string UNLOCK_KEY = "unlocked";
 
     public GameMode mode;

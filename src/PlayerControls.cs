@@ -283,7 +283,7 @@ public class PlayerControls : MonoBehaviour
 
     private void IntegerListener(int data, GameEvent context)
     {
-        if (context == GameEvent.TapToStart)
+        if (context == GameEvent.Start)
         {
 			livesCount = STARTING_LIVES;
 			score = 0;

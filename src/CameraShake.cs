@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Held by PlayerControls; it has no behaviour of its own.
+/// </summary>
+public class CameraShake : MonoBehaviour
+{
+}

@@ -1,0 +1,1 @@
+public delegate void GameEventListener<T>(T data, GameEvent context);

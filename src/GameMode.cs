@@ -1,0 +1,7 @@
+public enum GameMode
+{
+    Easy,
+    Hard,
+    Insane,
+    Godlike
+}
