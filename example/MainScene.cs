@@ -83,8 +83,9 @@ public static partial class Scenes
         enemyManager.maxSpawn = 3f;
         enemyManager.killXLeft = -11f;
         enemyManager.killXRight = 11f;
-        enemyManager.spawnPoints = new[] { new Vector3(-5, 2, 0), new Vector3(0, 2, 0), new Vector3(5, 2, 0),
-            new Vector3(-5, -2, 0), new Vector3(0, -2, 0), new Vector3(5, -2, 0) };
+        enemyManager.spawnPoints = new Vector3[10];
+        for (int i = 0; i < 10; i++)
+            enemyManager.spawnPoints[i] = new Vector3(3 * (i % 5) - 6, i < 5 ? 2.5f : -1.5f, 0);
         enemyManager.movingSpawnPoints = new[] { new Vector3(-9, 4, 0), new Vector3(-9, 1, 0), new Vector3(-9, -2, 0),
             new Vector3(9, 4, 0), new Vector3(9, 1, 0), new Vector3(9, -2, 0) };
 
