@@ -240,7 +240,7 @@ public static partial class Scenes
         rankManager.resultsNextInLabel = Label("Results Next Rank In", gameover.transform, new Vector3(-100, -100, 0), "Next rank in");
         rankManager.resultsRemainingLabel = Label("Results Points To Rank", gameover.transform, new Vector3(50, -100, 0), "");
         rankManager.resultsRankSprite = Sprite("Results Rank", gameover.transform, new Vector3(0, -30, 0), "");
-        GameObject challengerObject = Make("Challenger", gameover.transform, new Vector3(0, -200, 0));
+        GameObject challengerObject = Make("Challenger", ui, new Vector3(0, -200, 0));
         challengerObject.AddComponent<TweenPosition>().from = new Vector3(0, -1000, 0);
         Popup challengerPopup = challengerObject.AddComponent<Popup>();
         challengerPopup.showEvents = new[] { GameEvent.ShowGameOver };
