@@ -10,7 +10,7 @@ namespace UnityEngine
     public class Object
     {
         [SerializeField] string m_Name = "";
-        [NonSerialized] internal bool destroyed;
+        internal bool destroyed;
 
         public virtual string name
         {
@@ -136,7 +136,7 @@ namespace UnityEngine
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsNotSerialized || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null))
+                    if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null)
                         continue;
                     f.SetValue(target, Remap(f.GetValue(source), map));
                 }
