@@ -54,7 +54,6 @@ public static partial class Scenes
         camera.gameObject.tag = "MainCamera";
         GameObject logo = Make("Splash Logo", root.transform, Vector3.zero);
         GUITexture texture = logo.AddComponent<GUITexture>();
-        texture.texture = Flat(64, 32, Color.white);
         texture.pixelInset = new Rect(-512, -256, 1024, 512);
         CustomSplash splash = logo.AddComponent<CustomSplash>();
         splash.texture = texture;

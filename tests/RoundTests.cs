@@ -106,9 +106,12 @@ public class RoundTests : Play
         ToModeSelect();
         StartRound(GameMode.Easy);
         Assert.Equal(2, LiveTargets().Count(t => t.stationary));
+        Assert.True(Find<Transform>("Hint").gameObject.activeSelf);
         Printed();
         Assert.True(ShootOne());
         Assert.Equal(1, PlayerControls.score);
+        Assert.False(Find<Transform>("Hint").gameObject.activeSelf);
+        Assert.True(GunFlashController.flashColor.a > 0.5f);
         Assert.Contains("event ShotFired True", Printed());
         Assert.Contains(Engine.AllObjects(), go => go.activeInHierarchy && go.GetComponent<ScorePopup>() != null && go.GetComponent<UILabel>().text == "1");
 
@@ -128,6 +131,7 @@ public class RoundTests : Play
         Assert.Contains("event LifeLost True", printed);
         Assert.Contains("event GameOver 0", printed);
         Assert.False(PlayerControls.isPlaying);
+        Assert.Contains(Only<CrossManager>().crosses, c => c.isActive);
     }
 
     [Fact]

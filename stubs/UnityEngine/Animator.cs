@@ -8,7 +8,6 @@ namespace UnityEngine
     {
         public float speed = 1f;
         readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
-        readonly List<string> triggers = new List<string>();
         readonly List<AnimationEvent> events = new List<AnimationEvent>();
 
         class AnimationEvent
@@ -32,16 +31,7 @@ namespace UnityEngine
 
         public void SetTrigger(string name)
         {
-            triggers.Add(name);
             Begin(name);
-        }
-
-        /// <summary>
-        /// Whether a trigger was ever set.
-        /// </summary>
-        public bool WasTriggered(string name)
-        {
-            return triggers.Contains(name);
         }
 
         /// <summary>

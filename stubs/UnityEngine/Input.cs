@@ -20,7 +20,6 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId;
         public Vector2 position;
         public TouchPhase phase;
     }
@@ -51,7 +50,6 @@ namespace UnityEngine
         public static void AddTouch(Vector2 position, TouchPhase phase)
         {
             Touch touch = new Touch();
-            touch.fingerId = touches.Count;
             touch.position = position;
             touch.phase = phase;
             touches.Add(touch);

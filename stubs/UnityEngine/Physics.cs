@@ -72,7 +72,6 @@ namespace UnityEngine
     {
         public Vector3 velocity;
         public bool useGravity = true;
-        public float mass = 1f;
 
         /// <summary>
         /// An explosion pushes away from its centre; a radius of 0 reaches any distance. The force acts
@@ -82,7 +81,7 @@ namespace UnityEngine
         {
             Vector3 away = transform.position - explosionPosition;
             float falloff = explosionRadius > 0 ? Mathf.Clamp01(1f - away.magnitude / explosionRadius) : 1f;
-            velocity += away.normalized * (explosionForce * falloff * 0.02f / mass);
+            velocity += away.normalized * (explosionForce * falloff * 0.02f);
         }
 
         internal void Move()

@@ -34,23 +34,9 @@ namespace UnityEngine
 
         public Material material
         {
-            get
-            {
-                if (sharedMaterial != null && !ownMaterial)
-                {
-                    sharedMaterial = new Material(sharedMaterial);
-                    ownMaterial = true;
-                }
-                return sharedMaterial;
-            }
-            set
-            {
-                sharedMaterial = value;
-                ownMaterial = true;
-            }
+            get { return sharedMaterial; }
+            set { sharedMaterial = value; }
         }
-
-        bool ownMaterial;
     }
 
     public class SpriteRenderer : Renderer
@@ -74,22 +60,17 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        public bool isPlaying { get; private set; }
-
         public void Play()
         {
-            isPlaying = true;
         }
 
         public void Stop()
         {
-            isPlaying = false;
         }
     }
 
     public class GUITexture : Behaviour
     {
-        public Texture texture;
         public Rect pixelInset;
     }
 }
