@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -350,7 +351,7 @@ public class ServiceTests : Play
         ToModeSelect();
         Run("click Unlock Button");
         Printed();
-        Unibiller.completePurchase("com.velnono.supermuzzleflash.removeads");
+        Unibiller.completePurchase((string)typeof(IAPManager).GetField("REMOVE_ADS_ID", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null));
         Run("wait 0.1");
         Assert.Contains("alert \"Success\": Purchase Complete [OK]", Printed());
         Assert.False(Displayed("Unlock Menu"));

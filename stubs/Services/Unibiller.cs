@@ -1,6 +1,8 @@
-// Stand-in for the Unibill billing plug-in: not rebuilt; one item (remove ads), nothing is ever paid:
-// a purchase fails, a restore restores nothing, and only a test's completePurchase completes one.
+// Stand-in for the Unibill billing plug-in: not rebuilt; every item the game asks for costs $0.99,
+// nothing is ever paid: a purchase fails, a restore restores nothing, and only a test's
+// completePurchase completes one.
 using System;
+using System.Collections.Generic;
 
 public enum UnibillState
 {
@@ -32,7 +34,7 @@ public class PurchaseEvent
 
 public static class Unibiller
 {
-    public static PurchasableItem removeAds = new PurchasableItem("com.velnono.supermuzzleflash.removeads", "$0.99");
+    public static Dictionary<string, PurchasableItem> items = new Dictionary<string, PurchasableItem>();
 
     public static event Action<UnibillState> onBillerReady;
     public static event Action<PurchasableItem> onPurchaseFailed;
@@ -45,13 +47,19 @@ public static class Unibiller
 
     public static void Initialise()
     {
-        Console.WriteLine("[Unibiller] ready: " + removeAds.Id + " " + removeAds.localizedPriceString);
+        Console.WriteLine("[Unibiller] ready");
         onBillerReady?.Invoke(UnibillState.SUCCESS);
     }
 
     public static PurchasableItem GetPurchasableItemById(string id)
     {
-        return id == removeAds.Id ? removeAds : null;
+        PurchasableItem item;
+        if (!items.TryGetValue(id, out item))
+        {
+            item = new PurchasableItem(id, "$0.99");
+            items[id] = item;
+        }
+        return item;
     }
 
     public static void initiatePurchase(string id)
@@ -70,11 +78,6 @@ public static class Unibiller
     public static void completePurchase(string id)
     {
         PurchasableItem item = GetPurchasableItemById(id);
-        if (item == null)
-        {
-            Console.WriteLine("[Unibiller] no item " + id);
-            return;
-        }
         Console.WriteLine("[Unibiller] purchase " + id + ": complete");
         onPurchaseCompleteEvent?.Invoke(new PurchaseEvent(item));
     }
