@@ -158,12 +158,12 @@ public static class Host
             if (texture != null)
                 text.AppendLine("texture " + go.name + " inset " + Format(texture.pixelInset));
             if (voxel != null)
-                text.AppendLine("voxel " + go.name + " at " + Screen(main, go) + " " + (voxel.inUse ? voxel.newColor.ToString() : "hidden") + (go.transform.parent != null ? " in " + go.transform.parent.name : ""));
+                text.AppendLine("voxel " + go.name + " at " + ScreenPoint(main, go) + " " + (voxel.inUse ? voxel.newColor.ToString() : "hidden") + (go.transform.parent != null ? " in " + go.transform.parent.name : ""));
             else if (box != null && box.enabled && main != null && OnScreen(main, go))
             {
                 Target target = go.GetComponent<Target>();
                 string kind = target == null ? "collider" : target.civilian ? "civilian" : target.combo ? "combo target" : target.bonus ? "bonus target" : "target";
-                text.AppendLine(kind + " " + go.name + " at " + Screen(main, go));
+                text.AppendLine(kind + " " + go.name + " at " + ScreenPoint(main, go));
             }
         }
         return text.ToString();
@@ -172,10 +172,10 @@ public static class Host
     static bool OnScreen(Camera camera, GameObject go)
     {
         Vector3 p = camera.WorldToScreenPoint(go.transform.position);
-        return p.x >= 0 && p.y >= 0 && p.x <= UnityEngine.Screen.width && p.y <= UnityEngine.Screen.height;
+        return p.x >= 0 && p.y >= 0 && p.x <= Screen.width && p.y <= Screen.height;
     }
 
-    static string Screen(Camera camera, GameObject go)
+    static string ScreenPoint(Camera camera, GameObject go)
     {
         Vector3 p = camera.WorldToScreenPoint(go.transform.position);
         return Math.Round(p.x) + " " + Math.Round(p.y);
