@@ -10,7 +10,6 @@ public static partial class Scenes
 
     static void BuildMain()
     {
-        ResetEvents();
         RegisterTargets();
         GameObject root = Root("Main");
         Transform scene = root.transform;
@@ -155,6 +154,7 @@ public static partial class Scenes
             modeButton.mode = modes[i];
             modeButton.animator = button.gameObject.AddComponent<Animator>();
             modeButton.unlockLabel = Label(modes[i] + " Unlock", button.transform, new Vector3(0, -60, 0), "");
+            modeButton.animator.AddShown("Unlocked", modeButton.unlockLabel.gameObject, false);
             modeButton.bestObject = Make(modes[i] + " Best", button.transform, new Vector3(0, -120, 0));
             modeButton.bestObject.AddComponent<UILabel>();
             ScoreScroll scoreScroll = modeButton.bestObject.AddComponent<ScoreScroll>();
@@ -213,7 +213,7 @@ public static partial class Scenes
             tweenScale.from = Vector3.one;
             tweenScale.to = new Vector3(1.5f, 1.5f, 1.5f);
         }
-        GameObject damageOverlay = Sprite("Damage Overlay", ui, Vector3.zero, "damage").gameObject;
+        GameObject damageOverlay = Sprite("Damage Overlay", hud.transform, Vector3.zero, "damage").gameObject;
         damageOverlay.GetComponent<UISprite>().alpha = 0;
         TweenColor damageTween = damageOverlay.AddComponent<TweenColor>();
         damageTween.from = new Color(1, 0, 0, 0);
@@ -228,12 +228,13 @@ public static partial class Scenes
         UILabel gameOverScore = Label("Game Over Score", gameover.transform, new Vector3(0, 200, 0), "");
         gameOverScore.gameObject.AddComponent<GameOverScore>();
         Label("Best", gameover.transform, new Vector3(0, 120, 0), "").gameObject.AddComponent<Best>();
-        GameObject newBestObject = Make("New Best", gameover.transform, new Vector3(0, 280, 0));
-        newBestObject.AddComponent<Animator>();
+        GameObject newBestObject = Make("New Best", ui, new Vector3(0, 280, 0));
+        Animator newBestAnimator = newBestObject.AddComponent<Animator>();
         NewBestAnimation newBest = newBestObject.AddComponent<NewBestAnimation>();
         newBest.scoreTransform = gameOverScore.transform;
         newBest.scoreBestPos = new Vector3(0, 240, 0);
         newBest.recordLabel = Label("Record Label", newBestObject.transform, Vector3.zero, "NEW RECORD!!");
+        newBestAnimator.AddShown("NewBest", newBest.recordLabel.gameObject, true);
         UIButton retry = Button("Retry Button", gameover.transform, new Vector3(-200, -300, 0), "retry");
         retry.gameObject.AddComponent<RetryButton>().buttonLabel = Label("Retry Label", retry.transform, Vector3.zero, "RETRY");
         OnClick(Button("Menu Button", gameover.transform, new Vector3(200, -300, 0), "menu"), GameEvent.Back);
@@ -292,7 +293,6 @@ public static partial class Scenes
         EnableDisableOnEvent settingsMenu = Panel("Settings", ui, true, new[] { GameEvent.ShowSettings }, None);
         Button("Mute Button", settingsMenu.transform, new Vector3(0, 150, 0), "sound", soundManager.ChangeMute);
         soundManager.muteCrosses = new[] { Sprite("Mute Cross", settingsMenu.transform, new Vector3(0, 150, 0), "cross") };
-        Button("Builder Button", settingsMenu.transform, new Vector3(0, -150, 0), "builder").gameObject.AddComponent<LoadSceneOnClick>().sceneName = "VoxelBuilder";
         Button("Settings Close", settingsMenu.transform, new Vector3(500, 350, 0), "close", settingsMenu.Hide);
 
         GameObject progressObject = Sprite("Progress Dialog", ui, Vector3.zero, "dialog").gameObject;

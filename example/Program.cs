@@ -28,6 +28,7 @@ public static class Host
     {
         UnityEngine.Random.seed = 1;
         Scenes.Register();
+        Scenes.ResetEvents();
         Engine.LoadScene(scene == null ? 0 : Engine.SceneIndex(scene));
         Frames(1);
     }
@@ -107,7 +108,7 @@ public static class Host
     public static bool Click(string name)
     {
         GameObject go = GameObject.Find(name);
-        if (go == null || !Shown(go))
+        if (go == null || !Shown(go) || go.GetComponent<Collider>() != null && !go.GetComponent<Collider>().enabled)
         {
             Console.WriteLine("nothing to click: " + name);
             return false;
@@ -148,6 +149,7 @@ public static class Host
             UISprite sprite = go.GetComponent<UISprite>();
             GUITexture texture = go.GetComponent<GUITexture>();
             BoxCollider box = go.GetComponent<BoxCollider>();
+            SpriteRenderer spriteRenderer = go.GetComponent<SpriteRenderer>();
             Voxel voxel = go.GetComponent<Voxel>();
             if (panel != null)
                 text.AppendLine("panel " + go.name);
@@ -155,6 +157,8 @@ public static class Host
                 text.AppendLine("label " + go.name + ": " + label.text.Replace("\n", " "));
             if (sprite != null && sprite.alpha > 0 && !string.IsNullOrEmpty(sprite.spriteName))
                 text.AppendLine("sprite " + go.name + ": " + sprite.spriteName + " " + sprite.color);
+            if (spriteRenderer != null && spriteRenderer.color.a > 0 && main != null)
+                text.AppendLine("sprite " + go.name + " at " + ScreenPoint(main, go) + " " + spriteRenderer.color);
             if (texture != null)
                 text.AppendLine("texture " + go.name + " inset " + Format(texture.pixelInset));
             if (voxel != null)
@@ -166,6 +170,8 @@ public static class Host
                 text.AppendLine(kind + " " + go.name + " at " + ScreenPoint(main, go));
             }
         }
+        foreach (var button in Engine.Buttons)
+            text.AppendLine("button " + button.Value + " at " + Math.Round(button.Key.x + button.Key.width / 2) + " " + Math.Round(Screen.height - button.Key.y - button.Key.height / 2));
         return text.ToString();
     }
 

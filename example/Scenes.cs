@@ -23,8 +23,8 @@ public static partial class Scenes
     }
 
     /// <summary>
-    /// The dispatcher's lists are static, so listeners of an earlier scene would stay registered:
-    /// they are emptied, and the printer of posted events goes back in.
+    /// The dispatcher's lists are static: a fresh process starts with them empty, so the host empties
+    /// them when it starts (never at a scene load), and puts in the printer of posted events.
     /// </summary>
     public static void ResetEvents()
     {
@@ -48,7 +48,6 @@ public static partial class Scenes
 
     static void BuildSplash()
     {
-        ResetEvents();
         GameObject root = Root("Splash");
         Camera camera = Make("Splash Camera", root.transform, new Vector3(0, 0, -10)).AddComponent<Camera>();
         camera.gameObject.tag = "MainCamera";
@@ -63,7 +62,6 @@ public static partial class Scenes
 
     static void BuildVoxelBuilder()
     {
-        ResetEvents();
         GameObject prefab = new GameObject("Voxel");
         prefab.SetActive(false);
         prefab.AddComponent<BoxCollider>();
@@ -76,6 +74,9 @@ public static partial class Scenes
         camera.gameObject.tag = "MainCamera";
         ColorPicker picker = Make("Color Picker", root.transform, Vector3.zero).AddComponent<ColorPicker>();
         picker.SelectedColor = Color.red;
+        picker.colors = new[] { Color.red, Color.green, Color.blue, Color.white, Color.clear };
+        picker.colorNames = new[] { "Red", "Green", "Blue", "White", "Clear" };
+        picker.firstButtonPos = new Rect(10, 10, 140, 60);
         VoxelBuilder builder = Make("Voxel Builder", root.transform, Vector3.zero).AddComponent<VoxelBuilder>();
         builder.width = 8;
         builder.height = 6;
@@ -83,7 +84,7 @@ public static partial class Scenes
         builder.colorPicker = picker;
         builder.textFieldPos = new Rect(900, 10, 220, 60);
         builder.saveButtonPos = new Rect(1130, 10, 140, 60);
-        Make("Main Button", root.transform, Vector3.zero).AddComponent<LoadSceneOnClick>().sceneName = "Main";
+        Button("Main Button", root.transform, new Vector3(1000, 0, 0), "menu").gameObject.AddComponent<LoadSceneOnClick>().sceneName = "Main";
         root.SetActive(true);
     }
 

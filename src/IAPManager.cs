@@ -188,7 +188,7 @@ public class IAPManager : MonoBehaviour
 
     private void ShowLoadingDialog(string title, string message)
     {
-        progressDialog.Show(message);
+        progressDialog.Show(title);
     }
 
     private void DismissLoadingDialog()

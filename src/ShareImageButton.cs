@@ -142,7 +142,7 @@ public class ShareImageButton : MonoBehaviour
 
     private void ShowLoadingDialog(string title, string message)
     {
-        progressDialog.Show(message);
+        progressDialog.Show(title);
     }
 
     private void DismissLoadingDialog()

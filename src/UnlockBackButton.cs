@@ -6,7 +6,6 @@ public class UnlockBackButton : MonoBehaviour
 
     private void OnClick()
     {
-        // Deactivates the object directly rather than going through EnableDisableOnEvent.
-        unlockMenu.SetActive(false);
+        unlockMenu.GetComponent<EnableDisableOnEvent>().Hide();
     }
 }

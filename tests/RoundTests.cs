@@ -157,12 +157,27 @@ public class RoundTests : Play
         Assert.Equal(score, Pref("bestScoreEasy"));
         Assert.Equal(score.ToString(), Find<UILabel>("Game Over Score").text);
         Assert.Equal(score.ToString(), Find<UILabel>("Best").text);
-        Assert.True(Find<Animator>("New Best").GetBool("NewBest"));
+        Assert.Equal("NEW DIFFICULTY!!", Find<UILabel>("Record Label").text);
+        Assert.True(Find<Transform>("Record Label").gameObject.activeSelf);
         Assert.Equal(1, Pref("easyRank"));
         Assert.Equal("200", Find<UILabel>("Results Points To Rank").text);
         Assert.Equal(1, Pref("Easyunlocked"));
         Assert.Equal("BRING IT ON!", Find<UILabel>("Retry Label").text);
         Assert.Equal(2f, Camera.main.orthographicSize, 2);
+
+        Run("click Menu Button", "wait 0.5");
+        Assert.False(Find<Transform>("Record Label").gameObject.activeSelf);
+        Printed();
+        Run("click Hard Mode");
+        Assert.Contains("nothing to click", Printed());
+        Run("wait 3");
+        Assert.False(Find<Transform>("Hard Unlock").gameObject.activeSelf);
+        StartRound(GameMode.Hard);
+        Assert.True(ShootOne());
+        Miss();
+        Run("wait 6");
+        Assert.Equal("NEW RECORD!!", Find<UILabel>("Record Label").text);
+        Assert.True(Find<Transform>("Record Label").gameObject.activeSelf);
     }
 
     [Fact]

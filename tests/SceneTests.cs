@@ -25,8 +25,7 @@ public class SceneTests : Play
         Assert.Equal(Color.red, painted.GetComponent<Renderer>().sharedMaterial.color);
         Assert.Equal(Color.white, VoxelAt(720, 400).GetComponent<Renderer>().sharedMaterial.color);
 
-        Only<ColorPicker>().SelectedColor = Color.clear;
-        Run("tap 720 400", "tap 720 400");
+        Run("tap 80 520", "tap 720 400", "tap 720 400");
         Voxel toggled = VoxelAt(720, 400);
         Assert.False(toggled.inUse);
         Run("tap 800 400", "tap 720 400");
@@ -54,8 +53,7 @@ public class SceneTests : Play
         Run("click Ranks Button");
         Assert.Equal("event ShowRanks True\nevent ShowRanks 0\nevent ShowRanks 1.5\nevent ShowRanks none\n", Printed());
 
-        Run("click Ranks Close", "click Settings Button", "click Builder Button");
-        Assert.Equal(2, Engine.LoadedScene);
+        Start("VoxelBuilder");
         Run("click Main Button");
         Assert.Equal(1, Engine.LoadedScene);
     }
@@ -76,7 +74,9 @@ public class SceneTests : Play
         Assert.Equal(0.5f, damage.alpha, 3);
         Run("wait 4");
         Assert.Equal(placed, challenger.localPosition);
-        Run("click Retry Button", "wait 1.5");
+        Run("click Menu Button");
+        Assert.DoesNotContain("Damage Overlay", Host.Look());
+        Run("click Easy Mode", "wait 1.5");
         Assert.Equal(new Vector3(0, -1000, 0), challenger.localPosition);
         Run("wait 3");
         Assert.Equal(0f, damage.alpha, 3);

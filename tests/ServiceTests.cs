@@ -83,6 +83,7 @@ public class ServiceTests : Play
         GameOver();
         Run("click Share Button");
         Assert.True(Active("Progress Dialog"));
+        Assert.Equal("Sharing", Find<UILabel>("Progress Label").text);
         Run("wait 0.2");
         Assert.False(Active("Progress Dialog"));
         Assert.StartsWith("I scored 1 in Easy! ", EtceteraAndroid.lastShareText);
@@ -133,8 +134,11 @@ public class ServiceTests : Play
         Run("click Purchase Button");
         Assert.Contains("alert \"Failed\": Purchase Failed [OK]", Printed());
         Assert.False(Active("Progress Dialog"));
-        Run("answer OK", "click Unlock Back");
+        Assert.Equal("Processing...", Find<UILabel>("Progress Label").text);
+        Run("answer OK", "click Unlock Back", "key escape");
         Assert.False(Active("Unlock Menu"));
+        Assert.Contains("alert \"Quit\"", Printed());
+        Run("answer No");
 
         Run("click Settings Button", "click Restore Button", "wait 0.1");
         Assert.Contains("alert \"Success\": Restore Successful [OK]", Printed());
@@ -357,7 +361,7 @@ public class ServiceTests : Play
         Assert.False(Displayed("Unlock Menu"));
         Assert.False(Active("Purchase Button"));
         Assert.Equal(1, Pref("hasPurchasedSomething"));
-        Run("answer OK", "wait 10");
+        Run("answer OK", "wait 13");
         foreach (GameMode mode in new[] { GameMode.Hard, GameMode.Insane, GameMode.Godlike })
             Assert.True(Find<Animator>(mode + " Mode").GetBool("Unlocked"), mode.ToString());
 

@@ -1,5 +1,6 @@
-// Stand-in for UnityEngine.Animator: keeps its parameters readable and sends the animation events the
-// scene gives it when they are due. No animation is played.
+// Stand-in for UnityEngine.Animator: keeps its parameters readable, sends the animation events the
+// scene gives it when they are due, and shows or hides the objects the scene gives it as their bool
+// parameters say, as a clip would. No animation is played.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -9,6 +10,14 @@ namespace UnityEngine
         public float speed = 1f;
         readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
         readonly List<AnimationEvent> events = new List<AnimationEvent>();
+        readonly List<Shown> shown = new List<Shown>();
+
+        class Shown
+        {
+            public string parameter;
+            public GameObject target;
+            public bool whileTrue;
+        }
 
         class AnimationEvent
         {
@@ -47,6 +56,15 @@ namespace UnityEngine
             events.Add(e);
         }
 
+        /// <summary>
+        /// The scene's clip: while the bool parameter is true, the object is shown (whileTrue) or
+        /// hidden; otherwise the other way round.
+        /// </summary>
+        public void AddShown(string parameter, GameObject target, bool whileTrue)
+        {
+            shown.Add(new Shown { parameter = parameter, target = target, whileTrue = whileTrue });
+        }
+
         void Begin(string parameter)
         {
             foreach (AnimationEvent e in events)
@@ -58,6 +76,8 @@ namespace UnityEngine
 
         internal void Advance()
         {
+            foreach (Shown s in shown)
+                s.target.SetActive(GetBool(s.parameter) == s.whileTrue);
             foreach (AnimationEvent e in events.ToArray())
             {
                 if (e.timeLeft < 0)

@@ -13,7 +13,7 @@ namespace UnityEngine
         /// Where saved data lives; the host or a test may point it elsewhere.
         /// </summary>
         public static string persistentDataPath = Path.Combine(
-            Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "touch-shooter");
+            Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "touch-shooter");
 
         static AsyncOperation pending;
 

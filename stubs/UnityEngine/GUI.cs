@@ -6,6 +6,7 @@ namespace UnityEngine
     {
         public static bool Button(Rect position, string text)
         {
+            Engine.Buttons.Add(new System.Collections.Generic.KeyValuePair<Rect, string>(position, text));
             for (int i = 0; i < Input.touchCount; i++)
             {
                 Touch touch = Input.GetTouch(i);
