@@ -108,7 +108,8 @@ public static class Host
     public static bool Click(string name)
     {
         GameObject go = GameObject.Find(name);
-        if (go == null || !Shown(go) || go.GetComponent<Collider>() != null && !go.GetComponent<Collider>().enabled)
+        Collider collider = go == null ? null : go.GetComponent<Collider>();
+        if (go == null || !Shown(go) || collider != null && !collider.enabled)
         {
             Console.WriteLine("nothing to click: " + name);
             return false;
