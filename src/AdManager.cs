@@ -80,6 +80,7 @@ public class AdManager : MonoBehaviour
 
     void AdMobInterstitialFinished()
     {
+        AdMobAndroidManager.interstitialDismissingScreenEvent -= AdMobInterstitialFinished;
         // The callback is cleared after use, so each request is answered at most once.
         if (interstitialFinished != null)
         {

@@ -14,6 +14,12 @@ public class Best : MonoBehaviour {
 		GameEventDispatcher<GameMode>.AddReceiver(new GameEventListener<GameMode>(ModeListener));
 	}
 
+	void OnDestroy()
+	{
+		GameEventDispatcher<bool>.RemoveReceiver(new GameEventListener<bool>(BoolListener));
+		GameEventDispatcher<GameMode>.RemoveReceiver(new GameEventListener<GameMode>(ModeListener));
+	}
+
 	void BoolListener(bool data, GameEvent context)
 	{
 		if(context == GameEvent.NewBest) Checkbest(data);

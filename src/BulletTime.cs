@@ -30,6 +30,11 @@ public class BulletTime : MonoBehaviour
 		GameEventDispatcher<int>.AddReceiver(new GameEventListener<int>(IntegerListener));
 	}
 
+	private void OnDestroy()
+	{
+		GameEventDispatcher<int>.RemoveReceiver(new GameEventListener<int>(IntegerListener));
+	}
+
 	public void IntegerListener(int data, GameEvent context)
 	{
         if (context == GameEvent.ComboIncrease)

@@ -18,6 +18,10 @@ public class CameraAdjustment : MonoBehaviour {
 		GameEventDispatcher<int>.AddReceiver (new GameEventListener<int> (IntegerListener));
 	}
 
+	void OnDestroy() {
+		GameEventDispatcher<int>.RemoveReceiver (new GameEventListener<int> (IntegerListener));
+	}
+
 	void IntegerListener(int data, GameEvent context) {
 		switch (context) {
 		case GameEvent.CountDown:
@@ -81,7 +85,7 @@ public class CameraAdjustment : MonoBehaviour {
 		// Real time keeps the zoom running even if Time.timeScale is 0.
 		float timeLastFrame = Time.realtimeSinceStartup;
 		
- 		while(transform.position != newPos && refCamera.orthographicSize != newOrtho)
+ 		while(transform.position != newPos || refCamera.orthographicSize != newOrtho)
 		         {
 			
 			// We don't know how long it will take until this method returns.

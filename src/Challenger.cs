@@ -24,6 +24,12 @@ public class Challenger : MonoBehaviour
         background.alpha = 0;
     }
 
+    void OnDestroy()
+    {
+        GameEventDispatcher<int>.RemoveReceiver(new GameEventListener<int>(IntegerListener));
+        GameEventDispatcher<GameMode>.RemoveReceiver(new GameEventListener<GameMode>(ModeListener));
+    }
+
     /// <summary>
     /// The challenger is looked up only when leaderboards are loaded. Otherwise the panel stays
     /// hidden.

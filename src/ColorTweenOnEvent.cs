@@ -19,6 +19,11 @@ public class ColorTweenOnEvent : MonoBehaviour
         GameEventDispatcher<bool>.AddReceiver(new GameEventListener<bool>(BoolListener));
     }
 
+    void OnDestroy()
+    {
+        GameEventDispatcher<bool>.RemoveReceiver(new GameEventListener<bool>(BoolListener));
+    }
+
     /// <summary>
     /// Any bool event updates inOut, even one that matches no show or hide entry.
     /// </summary>

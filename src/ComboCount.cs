@@ -15,6 +15,11 @@ public class ComboCount : MonoBehaviour
         label.alpha = 0;
     }
 
+    void OnDestroy()
+    {
+        GameEventDispatcher<int>.RemoveReceiver(new GameEventListener<int>(IntegerListener));
+    }
+
     /// <summary>
     /// Only keeps the label hidden; no event changes it.
     /// </summary>

@@ -17,6 +17,12 @@ public class Countdown : MonoBehaviour
 		label.alpha = 0;
 	}
 
+	void OnDestroy()
+	{
+		GameEventDispatcher<int>.RemoveReceiver(new GameEventListener<int>(IntegerListener));
+		GameEventDispatcher<GameMode>.RemoveReceiver(new GameEventListener<GameMode>(ModeListener));
+	}
+
     /// <summary>
     /// Seconds per countdown step. Four steps (3, 2, 1, Shoot!) take 4 s on Easy and 0.6 s on
     /// Godlike.

@@ -25,7 +25,7 @@ public class CustomSplash : MonoBehaviour {
 	}
 
 	IEnumerator LoadMain() {
-		async = Application.LoadLevelAsync (1);
+		async = Application.LoadLevelAsync (nextScene);
 		// Holds the loaded scene back until splashTime has passed.
 		async.allowSceneActivation = false;
 		float time = 0;

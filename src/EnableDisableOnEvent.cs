@@ -39,6 +39,12 @@ public class EnableDisableOnEvent : MonoBehaviour
         GameEventDispatcher<int>.AddReceiver(new GameEventListener<int>(GUIIntegerListener));
     }
 
+    void OnDestroy()
+    {
+        GameEventDispatcher<GameObject>.RemoveReceiver(new GameEventListener<GameObject>(GUIFrameListener));
+        GameEventDispatcher<int>.RemoveReceiver(new GameEventListener<int>(GUIIntegerListener));
+    }
+
     void GUIFrameListener(GameObject data, GameEvent buttonEvent)
     {
         ShowHide(buttonEvent);
@@ -51,6 +57,7 @@ public class EnableDisableOnEvent : MonoBehaviour
 
     public void Show()
     {
+        StopAllCoroutines();
         displayed = true;
         popupActive = true;
         transform.localPosition = Vector3.zero;

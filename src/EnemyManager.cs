@@ -140,6 +140,12 @@ public class EnemyManager : MonoBehaviour {
 		GameEventDispatcher<bool>.AddReceiver(new GameEventListener<bool>(BoolListener));	
 		GameEventDispatcher<GameMode>.AddReceiver(new GameEventListener<GameMode>(ModeListener));	
 	}	
+
+	void OnDestroy() {
+		GameEventDispatcher<int>.RemoveReceiver(new GameEventListener<int>(IntegerListener));
+		GameEventDispatcher<bool>.RemoveReceiver(new GameEventListener<bool>(BoolListener));
+		GameEventDispatcher<GameMode>.RemoveReceiver(new GameEventListener<GameMode>(ModeListener));
+	}
 	
 	void StartDeploying () {
 		isPlaying = true;
@@ -459,6 +465,7 @@ public class EnemyManager : MonoBehaviour {
 			// or when it becomes inactive.
 			if(activeList[i].xVelocity > 0 && activeList[i].transform.position.x > killXRight || activeList[i].xVelocity < 0 && activeList[i].transform.position.x < killXLeft || !activeList[i].isActive){
 				inActiveList.Add(activeList[i]);
+				activePattern.Remove(activeList[i]);
 				
 				if(activeList[i].stationary){
 					inActiveSpawnPoints.Add(activeList[i].transform.position);

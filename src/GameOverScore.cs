@@ -8,6 +8,11 @@ public class GameOverScore : MonoBehaviour {
 		label = GetComponent<UILabel>();
 		GameEventDispatcher<int>.AddReceiver(new GameEventListener<int>(IntegerListener));
 	}
+
+	void OnDestroy()
+	{
+		GameEventDispatcher<int>.RemoveReceiver(new GameEventListener<int>(IntegerListener));
+	}
 	
 	void IntegerListener(int data, GameEvent context)
 	{

@@ -12,6 +12,10 @@ public class GameTimer : MonoBehaviour {
 		// Hidden until the countdown shows it.
 		label.alpha = 0;
 	}
+
+	void OnDestroy() {
+		GameEventDispatcher<int>.RemoveReceiver (new GameEventListener<int> (IntegerListener));
+	}
 	
 	void IntegerListener(int data, GameEvent context) {
 	}

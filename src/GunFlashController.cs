@@ -18,6 +18,12 @@ public class GunFlashController : MonoBehaviour {
 		GameEventDispatcher<GameMode>.AddReceiver (new GameEventListener<GameMode> (ModeListener));
 	}
 
+	void OnDestroy() {
+		GameEventDispatcher<bool>.RemoveReceiver (new GameEventListener<bool> (BoolListener));
+		GameEventDispatcher<int>.RemoveReceiver (new GameEventListener<int> (IntegerListener));
+		GameEventDispatcher<GameMode>.RemoveReceiver (new GameEventListener<GameMode> (ModeListener));
+	}
+
 	void ModeListener(GameMode data, GameEvent context) {
 		if (context == GameEvent.ModeSelected) {
 			mode = data;

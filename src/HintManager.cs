@@ -20,6 +20,12 @@ public class HintManager : MonoBehaviour {
 		GameEventDispatcher<bool>.AddReceiver(new GameEventListener<bool>(BoolListener));	
 	}
 
+	void OnDestroy() {
+		GameEventDispatcher<int>.RemoveReceiver(new GameEventListener<int>(IntegerListener));
+		GameEventDispatcher<GameMode>.RemoveReceiver(new GameEventListener<GameMode>(ModeListener));
+		GameEventDispatcher<bool>.RemoveReceiver(new GameEventListener<bool>(BoolListener));
+	}
+
 	private void BoolListener(bool data, GameEvent context){
 		if(context == GameEvent.ShotFired){
 			HideHint();

@@ -21,6 +21,11 @@ public class LeaderboardButton : MonoBehaviour
         GameEventDispatcher<GameMode>.AddReceiver(new GameEventListener<GameMode>(ModeListener));
     }
 
+    private void OnDestroy()
+    {
+        GameEventDispatcher<GameMode>.RemoveReceiver(new GameEventListener<GameMode>(ModeListener));
+    }
+
     private void ModeListener(GameMode data, GameEvent context)
     {
         if (context == GameEvent.ModeSelected)

@@ -23,12 +23,20 @@ public class LeaderboardManager : MonoBehaviour
         GameEventDispatcher<int>.AddReceiver(new GameEventListener<int>(IntegerListener));
     }
 
+    private void OnDestroy()
+    {
+        GameEventDispatcher<GameMode>.RemoveReceiver(new GameEventListener<GameMode>(ModeListener));
+        GameEventDispatcher<int>.RemoveReceiver(new GameEventListener<int>(IntegerListener));
+    }
+
     private void IntegerListener(int data, GameEvent context)
     {
         if (context == GameEvent.TapToStart)
         {
             if (!SMFBuildSettings.amazon)
             {
+                GPGManager.authenticationSucceededEvent -= AuthenticationSucceeded;
+                GPGManager.authenticationFailedEvent -= AuthenticationFailed;
                 GPGManager.authenticationSucceededEvent += AuthenticationSucceeded;
                 GPGManager.authenticationFailedEvent += AuthenticationFailed;
                 PlayGameServices.attemptSilentAuthentication();
@@ -111,6 +119,7 @@ public class LeaderboardManager : MonoBehaviour
     // check to see if the leaderboard has a better score than us
     private void CheckBestScores()
     {
+        GPGManager.loadCurrentPlayerLeaderboardScoreSucceededEvent -= CurrentUserScoreLoaded;
         GPGManager.loadCurrentPlayerLeaderboardScoreSucceededEvent += CurrentUserScoreLoaded;
 
         PlayGameServices.loadCurrentPlayerLeaderboardScore(LeaderboardManager.EASY_LEADERBOARD_ID, GPGLeaderboardTimeScope.AllTime);
@@ -160,6 +169,8 @@ public class LeaderboardManager : MonoBehaviour
 
         if (!SMFBuildSettings.amazon)
         {
+            GPGManager.loadScoresSucceededEvent -= LeaderboardLoaded;
+            GPGManager.loadScoresFailedEvent -= LeaderboardFailedToLoad;
             GPGManager.loadScoresSucceededEvent += LeaderboardLoaded;
             GPGManager.loadScoresFailedEvent += LeaderboardFailedToLoad;
 

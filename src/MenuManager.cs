@@ -126,6 +126,7 @@ public class MenuManager : MonoBehaviour
 
     private void OnDestroy()
     {
+        GameEventDispatcher<int>.RemoveReceiver(new GameEventListener<int>(IntegerListener));
         SaveLastMode();
     }
 

@@ -39,6 +39,11 @@ public class ModeButton : MonoBehaviour
         CheckScore();
     }
 
+    private void OnDestroy()
+    {
+        GameEventDispatcher<int>.RemoveReceiver(new GameEventListener<int>(IntegerListener));
+    }
+
     public void ManualUnlock()
     {
         StartCoroutine(UnlockSequence());

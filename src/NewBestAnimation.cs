@@ -23,6 +23,12 @@ public class NewBestAnimation : MonoBehaviour
         GameEventDispatcher<int>.AddReceiver(new GameEventListener<int>(IntegerListener));
     }
 
+    private void OnDestroy()
+    {
+        GameEventDispatcher<bool>.RemoveReceiver(new GameEventListener<bool>(BoolListener));
+        GameEventDispatcher<int>.RemoveReceiver(new GameEventListener<int>(IntegerListener));
+    }
+
     private void BoolListener(bool data, GameEvent context)
     {
         if (context == GameEvent.NewBest)

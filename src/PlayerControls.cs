@@ -50,6 +50,13 @@ public class PlayerControls : MonoBehaviour
 		GameEventDispatcher<GameMode>.AddReceiver(new GameEventListener<GameMode>(ModeListener));
     }
 
+    private void OnDestroy()
+    {
+        GameEventDispatcher<bool>.RemoveReceiver(new GameEventListener<bool>(BoolListener));
+        GameEventDispatcher<int>.RemoveReceiver(new GameEventListener<int>(IntegerListener));
+        GameEventDispatcher<GameMode>.RemoveReceiver(new GameEventListener<GameMode>(ModeListener));
+    }
+
     private void BoolListener(bool data, GameEvent context)
     {
         if(context == GameEvent.FreeFlash)
@@ -271,7 +278,7 @@ public class PlayerControls : MonoBehaviour
             }
             else
             {
-                if (Input.GetTouch(i).phase == TouchPhase.Began &&
+                if (Input.GetTouch(i).phase != TouchPhase.Ended && Input.GetTouch(i).phase != TouchPhase.Canceled &&
                     Time.realtimeSinceStartup - lastShotTime > PlayerControls.FIRE_RATE)
                 {
                     Fire(Input.GetTouch(i).position);

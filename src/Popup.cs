@@ -46,6 +46,12 @@ public class Popup : MonoBehaviour
         GameEventDispatcher<int>.AddReceiver(new GameEventListener<int>(GUIIntegerListener));
     }
 
+    private void OnDestroy()
+    {
+        GameEventDispatcher<GameObject>.RemoveReceiver(new GameEventListener<GameObject>(GUIFrameListener));
+        GameEventDispatcher<int>.RemoveReceiver(new GameEventListener<int>(GUIIntegerListener));
+    }
+
     private void GUIFrameListener(GameObject data, GameEvent buttonEvent)
     {
         ShowHide(buttonEvent);

@@ -50,6 +50,12 @@ public class RankManager : MonoBehaviour
 		GameEventDispatcher<GameMode>.AddReceiver(new GameEventListener<GameMode>(GameModeListener));
 		GameEventDispatcher<int>.AddReceiver(new GameEventListener<int>(IntegerListener));
 	}
+
+	void OnDestroy()
+	{
+		GameEventDispatcher<GameMode>.RemoveReceiver(new GameEventListener<GameMode>(GameModeListener));
+		GameEventDispatcher<int>.RemoveReceiver(new GameEventListener<int>(IntegerListener));
+	}
 	
 	/// <summary>
 	/// Refreshes the menu, results or rank page depending on which screen the event opens.

@@ -86,6 +86,14 @@ public class RecordingManager : MonoBehaviour
         Everyplay.RecordingStopped += OnRecordingStopped;
     }
 
+    void OnDestroy()
+    {
+        GameEventDispatcher<int>.RemoveReceiver(new GameEventListener<int>(IntegerListener));
+        GameEventDispatcher<GameMode>.RemoveReceiver(new GameEventListener<GameMode>(ModeListener));
+        Everyplay.ReadyForRecording -= OnReadyForRecording;
+        Everyplay.RecordingStopped -= OnRecordingStopped;
+    }
+
     void StartRecording()
     {
 

@@ -99,6 +99,8 @@ public class ReminderManager : MonoBehaviour
 
     void OnDestroy()
     {
+        GameEventDispatcher<GameMode>.RemoveReceiver(new GameEventListener<GameMode>(ModeListener));
+        GameEventDispatcher<int>.RemoveReceiver(new GameEventListener<int>(IntegerListener));
         SetReminder();
     }
 

@@ -21,6 +21,11 @@ public class RetryButton : MonoBehaviour
         GameEventDispatcher<int>.AddReceiver(new GameEventListener<int>(IntegerListener));
     }
 
+    private void OnDestroy()
+    {
+        GameEventDispatcher<int>.RemoveReceiver(new GameEventListener<int>(IntegerListener));
+    }
+
     private void IntegerListener(int data, GameEvent context)
     {
         switch (context)

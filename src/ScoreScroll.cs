@@ -14,6 +14,11 @@ public class ScoreScroll : MonoBehaviour
         label.text = PlayerPrefs.GetInt("bestScore" + mode.ToString()).ToString();
     }
 
+    private void OnDestroy()
+    {
+        GameEventDispatcher<int>.RemoveReceiver(new GameEventListener<int>(IntegerListener));
+    }
+
     private void IntegerListener(int data, GameEvent gameEvent)
     {
         foreach (GameEvent ge in updateEvents)

@@ -7,6 +7,7 @@ public class ShareImageButton : MonoBehaviour
     public Texture2D overlay;
     public ProgressDialog progressDialog;
     private GameMode mode;
+    private static string ShareLocation { get { return Application.persistentDataPath + "/share.png"; } }
     public Texture2D easyOverlay;
     public Texture2D hardOverlay;
     public Texture2D insaneOverlay;
@@ -15,6 +16,11 @@ public class ShareImageButton : MonoBehaviour
     private void Awake()
     {
         GameEventDispatcher<GameMode>.AddReceiver(new GameEventListener<GameMode>(ModeListener));
+    }
+
+    private void OnDestroy()
+    {
+        GameEventDispatcher<GameMode>.RemoveReceiver(new GameEventListener<GameMode>(ModeListener));
     }
 
     private void ModeListener(GameMode data, GameEvent gameEvent)
@@ -37,13 +43,13 @@ public class ShareImageButton : MonoBehaviour
 
     private void CreateScreenshot()
     {
-        // The screenshot file is overwritten with the composited image, so sharing twice
-        // composites the overlays twice.
+        // The composited image goes to its own file, so sharing twice composites the round's
+        // screenshot once.
         Texture2D background = LoadPNG(PlayerControls.screenshotLocation);
         CombineTextures(background, overlay, GetModeOverlay(), rankManager.GetRankTexture());
         byte[] bytes = background.EncodeToPNG();
         Destroy(background);
-        File.WriteAllBytes(PlayerControls.screenshotLocation, bytes);
+        File.WriteAllBytes(ShareLocation, bytes);
         DismissLoadingDialog();
         ShareScreenshot();
     }
@@ -137,7 +143,7 @@ public class ShareImageButton : MonoBehaviour
 
     private void ShareScreenshot()
     {
-        EtceteraAndroid.shareWithNativeShareIntent("I scored " + PlayerControls.score + " in " + mode.ToString() + "! \nDownload #SuperMuzzleFlash Today! http://www.muzzlegames.example/games/super-muzzle-flash/super-muzzle-flash-redirect/", string.Empty, "Share Score", PlayerControls.screenshotLocation);
+        EtceteraAndroid.shareWithNativeShareIntent("I scored " + PlayerControls.score + " in " + mode.ToString() + "! \nDownload #SuperMuzzleFlash Today! http://www.muzzlegames.example/games/super-muzzle-flash/super-muzzle-flash-redirect/", string.Empty, "Share Score", ShareLocation);
     }
 
     private void ShowLoadingDialog(string title, string message)

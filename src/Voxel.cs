@@ -16,6 +16,7 @@ public class Voxel : MonoBehaviour {
 		newColor = color;
 		Material newMat = new Material(GetComponent<Renderer>().sharedMaterial);
 		newMat.color = color;
+		Destroy(GetComponent<Renderer>().material);
 		GetComponent<Renderer>().material = newMat;
 
 		// Fully transparent paint toggles visibility instead. inUse follows it, so Save skips

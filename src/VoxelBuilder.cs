@@ -34,7 +34,7 @@ public class VoxelBuilder : MonoBehaviour {
 		name = GUI.TextField(textFieldPos, name);
 		// Parents every in-use voxel under a new empty GameObject.
 		if(GUI.Button(saveButtonPos, "Save")) {
-			GameObject go = new GameObject();
+			GameObject go = new GameObject(name);
 			foreach(Voxel voxel in voxels) {
 				if(voxel.inUse) {
 					voxel.transform.parent = go.transform;
@@ -46,6 +46,7 @@ public class VoxelBuilder : MonoBehaviour {
 	void Update () {
 		// Every touch that began or moved this frame paints.
 		for (int i = 0; i < Input.touchCount; i++) {
+			if (Input.GetTouch (i).phase == TouchPhase.Began) lastSelected = null;
 			if (Input.GetTouch (i).phase == TouchPhase.Began || Input.GetTouch (i).phase == TouchPhase.Moved) {
 				VoxelCast(Input.GetTouch (i).position);
 			}

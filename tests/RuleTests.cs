@@ -53,6 +53,9 @@ public class RuleTests : Play
         Assert.DoesNotContain(Engine.AllObjects(), go => go.activeInHierarchy && go.GetComponent<Target>() != null && go.GetComponent<Target>().isPattern);
         ShootOne();
         Assert.True(Engine.AllObjects().Count(go => go.activeInHierarchy && go.GetComponent<Target>() != null && go.GetComponent<Target>().isPattern) >= 2);
+        Run("wait 8");
+        var pattern = (System.Collections.Generic.List<Target>)typeof(EnemyManager).GetField("activePattern", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Only<EnemyManager>());
+        Assert.All(pattern, t => Assert.True(t.isActive && t.isPattern));
     }
 
     [Fact]

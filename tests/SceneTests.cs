@@ -25,14 +25,15 @@ public class SceneTests : Play
         Assert.Equal(Color.red, painted.GetComponent<Renderer>().sharedMaterial.color);
         Assert.Equal(Color.white, VoxelAt(720, 400).GetComponent<Renderer>().sharedMaterial.color);
 
-        Run("tap 80 520", "tap 720 400", "tap 720 400");
+        Run("tap 80 520", "tap 720 400");
         Voxel toggled = VoxelAt(720, 400);
         Assert.False(toggled.inUse);
-        Run("tap 800 400", "tap 720 400");
+        Run("tap 720 400", "tap 800 400");
         Assert.True(toggled.inUse);
 
         Run("tap 1200 770");
         Transform saved = painted.transform.parent;
+        Assert.Equal("Enter Name", saved.name);
         Assert.Equal(47, saved.childCount);
         Assert.Same(saved, toggled.transform.parent);
         Assert.Null(VoxelAt(800, 400).transform.parent);
@@ -80,6 +81,13 @@ public class SceneTests : Play
         Assert.Equal(new Vector3(0, -1000, 0), challenger.localPosition);
         Run("wait 3");
         Assert.Equal(0f, damage.alpha, 3);
+
+        EnableDisableOnEvent unlock = Find<EnableDisableOnEvent>("Unlock Menu");
+        unlock.Show();
+        unlock.Hide();
+        unlock.Show();
+        Run("wait 0.1");
+        Assert.True(unlock.gameObject.activeSelf);
     }
 
     [Fact]
