@@ -63,7 +63,7 @@ public class MenuManager : MonoBehaviour
     /// Runs every frame while mode select is visible, keeping currentIndex, the arrows and the rank
     /// in step with the centered button.
     /// </summary>
-    private void IsDragging()
+    private void TrackCenteredMode()
     {
         GameObject centerObj = modeScroll.centerOnChild.centeredObject;
         for (int i = 0; i < modeButtons.Length; i++)
@@ -95,7 +95,7 @@ public class MenuManager : MonoBehaviour
     private void Update()
     {
         if (modeSelect.gameObjRef.activeInHierarchy)
-            IsDragging();
+            TrackCenteredMode();
 
         // The Escape key (the Android back button) closes the top overlay first: settings, then
         // rank, then unlock, then leaves game over, and only then offers to quit.

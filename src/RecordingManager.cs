@@ -145,8 +145,8 @@ public class RecordingManager : MonoBehaviour
         if (!open)
         {
 
-            foreach (TweenPosition writer in videoButtons)
-                writer.PlayForward();
+            foreach (TweenPosition tween in videoButtons)
+                tween.PlayForward();
             open = true;
             ChangeSprite(recordButton, "UI-Icon-Record");
 

@@ -10,7 +10,7 @@ public class VoxelBuilder : MonoBehaviour {
 	private Voxel[,] voxels;
 	private Voxel lastSelected;
 
-	private string name = "Enter Name";
+	private string groupName = "Enter Name";
 
 	// Use this for initialization
 	void Start () {
@@ -31,10 +31,10 @@ public class VoxelBuilder : MonoBehaviour {
 	}
 
 	void OnGUI() {
-		name = GUI.TextField(textFieldPos, name);
+		groupName = GUI.TextField(textFieldPos, groupName);
 		// Parents every in-use voxel under a new empty GameObject.
 		if(GUI.Button(saveButtonPos, "Save")) {
-			GameObject go = new GameObject(name);
+			GameObject go = new GameObject(groupName);
 			foreach(Voxel voxel in voxels) {
 				if(voxel.inUse) {
 					voxel.transform.parent = go.transform;
