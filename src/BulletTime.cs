@@ -85,7 +85,6 @@ public class BulletTime : MonoBehaviour
         }
         
         scaleVelocity = 0;
-        float startSlowTime = Time.realtimeSinceStartup;
 
         float i = 0;
         float rate = 1 / FADE_TIME;
@@ -114,6 +113,6 @@ public class BulletTime : MonoBehaviour
 
         isActive = false;
         // Posted whether bullet time ends by easing or abruptly, but not when it is cancelled.
-        GameEventDispatcher<int>.Post((int)0, GameEvent.BulletTimeFinished);
+        GameEventDispatcher<int>.Post(0, GameEvent.BulletTimeFinished);
     }
 }

@@ -14,7 +14,7 @@ public class CustomSplash : MonoBehaviour {
 		Rect pixelInset = texture.pixelInset;
 		float originalWidth = pixelInset.width;
 		pixelInset.width = Screen.width;
-		float ratioChange = ((float)Screen.width/originalWidth);
+		float ratioChange = Screen.width/originalWidth;
 		pixelInset.height *= ratioChange;
 		// Negative half sizes centre the inset on the texture's position.
 		pixelInset.x = -pixelInset.width/2;

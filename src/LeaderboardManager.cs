@@ -53,7 +53,7 @@ public class LeaderboardManager : MonoBehaviour
 	public void PostHighScore(int score, GameMode mode)
 	{
         if (!SMFBuildSettings.amazon)
-            PlayGameServices.submitScore(GetLeaderboardID(mode), (long)score);
+            PlayGameServices.submitScore(GetLeaderboardID(mode), score);
 	}
 
 	private void AuthenticationSucceeded(string result)

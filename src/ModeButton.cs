@@ -207,7 +207,7 @@ public class ModeButton : MonoBehaviour
             // The mode goes out first as a GameMode event, then as an int event, then the
             // countdown starts.
             GameEventDispatcher<GameMode>.Post(mode, GameEvent.ModeSelected);
-            GameEventDispatcher<int>.Post((int)0, GameEvent.ModeSelected);
+            GameEventDispatcher<int>.Post(0, GameEvent.ModeSelected);
             GameEventDispatcher<int>.Post(0, GameEvent.CountDown);
         }
     }

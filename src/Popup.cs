@@ -67,7 +67,7 @@ public class Popup : MonoBehaviour
         // Show events take priority; one event can either show or hide, not both.
         foreach (GameEvent showEvent in showEvents)
         {
-            if ((buttonEvent == showEvent && !displayed))
+            if (buttonEvent == showEvent && !displayed)
             {
                 displayed = true;
                 popupActive = true;
@@ -88,7 +88,7 @@ public class Popup : MonoBehaviour
 
         foreach (GameEvent hideEvent in hideEvents)
         {
-            if ((buttonEvent == hideEvent && displayed))
+            if (buttonEvent == hideEvent && displayed)
             {
                 if (startHidden)
                 {

@@ -30,8 +30,7 @@ public class Target : MonoBehaviour
 	public void Init()
 	{
 		int sortingOrder = model.GetComponent<SpriteRenderer>().sortingOrder;
-		int len = explosionModel.childCount;
-		explosionPieces = new ExplosionPiece[len];
+		explosionPieces = new ExplosionPiece[explosionModel.childCount];
 		for(int i = 0; i < explosionPieces.Length; i++)
 		{
 			explosionPieces[i] = explosionModel.GetChild(i).GetComponent<ExplosionPiece>();
