@@ -25,7 +25,7 @@ public class GameTimer : MonoBehaviour {
 	/// </summary>
 	IEnumerator CountDownTimer() {
 		label.alpha = 1;
-		for (int i = 40; i >= 0; i--) {
+		for (int i = PlayerControls.MAX_TIMER; i >= 0; i--) {
 			label.text = i.ToString ();
 			if(i <= 5) {
 				GameEventDispatcher<bool>.Post(true, GameEvent.CountDownSound);

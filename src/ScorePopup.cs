@@ -51,9 +51,8 @@ public class ScorePopup : MonoBehaviour
     
         label.text = score.ToString();
 
-        // Combo scores are told apart by an exact float match of 1.4, so callers must pass that
-        // same literal to get the centered placement.
-        if (duration == 1.4f) // Hard combo score to be centered
+        // A wrong shot's score is told apart by its duration and shown centered.
+        if (duration == PlayerControls.WRONG_SCORE_TIME)
         {
             position.y = 200;
             position.x = 0;
