@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Menu manager.
 /// 
-/// Usage: Handles UI and event related functionallity to 'scene' control
+/// Usage: Handles UI and event related functionality to 'scene' control
 /// Attach to dedicated GameObject
 /// </summary>
 public class MenuManager : MonoBehaviour

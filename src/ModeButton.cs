@@ -8,7 +8,7 @@ using System.Collections;
 /// Handles changing game mode on click and is responsible
 /// for keeping track of best score and updating the GUI accordingly
 /// 
-/// Store unlock status in prefs with udpated values similar to bestScore
+/// Store unlock status in prefs with updated values similar to bestScore
 /// IF new value, trigger animation play -> delay -> Save unlock state in prefs
 /// </summary>
 public class ModeButton : MonoBehaviour
@@ -116,7 +116,7 @@ public class ModeButton : MonoBehaviour
             animator.SetBool("Unlocked", true);
     }
 
-    // Determines whether as game mode button is unlocked
+    // Determines whether a game mode button is unlocked
     public bool IsUnlocked()
     {
         // Each mode is unlocked by a flag stored under the previous mode's name, e.g. Insane

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-//manage firing of events with the different patameter types
+//manage firing of events with the different parameter types
 public class OnClickAction : MonoBehaviour 
 {
     //set this to true and add the boolData to true/false in inspector

@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Popup script.
 /// 
-/// Move element from screen in/out based on start value and taween response to event params
+/// Move element from screen in/out based on start value and tween response to event params
 /// </summary>
 public class Popup : MonoBehaviour
 {

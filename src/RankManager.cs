@@ -359,7 +359,7 @@ public class RankManager : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Uses the same 1-based clamp as GetRankTexture's sprite counterpart, but returns null for
+	/// Uses the same 1-based clamp as GetRankSpriteName, but returns null for
 	/// rank 0.
 	/// </summary>
 	public Texture2D GetRankTexture()

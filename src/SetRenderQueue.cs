@@ -9,7 +9,7 @@ public class SetRenderQueue : MonoBehaviour {
 
 	private void Start ()
 	{
-		// Start by finding a meshRendererr (MeshRenderer or SkinnedMeshRenderer)
+		// Start by finding a renderer (MeshRenderer or SkinnedMeshRenderer)
 		UnityEngine.Renderer mr = renderer;
 
 		// No renderer? Maybe it's a particle system

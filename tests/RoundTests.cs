@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 1 to 7: from the splash through a round to retry and back.
+/// From the splash through a round to retry and back.
 /// </summary>
 public class RoundTests : Play
 {

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 18 and 19: the voxel builder, and the small scripts joined where the scenes need them.
+/// The voxel builder, and the small scripts joined where the scenes need them.
 /// </summary>
 public class SceneTests : Play
 {

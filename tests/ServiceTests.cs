@@ -7,7 +7,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 8 to 17: ads, rating, share, leaderboards, remove ads, settings, rank page, video, reminders
+/// Ads, rating, share, leaderboards, remove ads, settings, rank page, video, reminders
 /// and the back key, then the rules they rest on.
 /// </summary>
 public class ServiceTests : Play
